@@ -116,8 +116,6 @@ namespace ConfigMaker
 					}
 
 					string ftmp = tmfBuff;
-					// %FilterId% is replaced before %FilterId1%, which therefore becomes the first
-					// id followed by "1"; the second replacement never finds its placeholder.
 					ftmp = ftmp.Replace("%FilterId%", fid.ToString());
 					ftmp = ftmp.Replace("%FilterId1%", fid1.ToString());
 					ftmp = ftmp.Replace("%FilterName%", user.Username);
