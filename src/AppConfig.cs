@@ -115,15 +115,14 @@ namespace ConfigMaker
 
 						IpaddrTable ipt = new IpaddrTable();
 						
-						// A reversed range (start above end) is swallowed here, leaving a table
-						// with no entries that matches no address but still counts toward
-						// Iptables.Count.
+						// A reversed range (start above end) is skipped like the other bad values.
 						try
 						{
 							ipt.AddEntry(new IpaddrPair(startIp, endIp));
 						}
 						catch (Exception)
 						{
+							continue;
 						}
 
 						ipt.StartFilterId = startFilId;
