@@ -71,7 +71,7 @@ namespace ConfigMaker
 				return;
 			}
 
-			string bouldyFilters = "";
+			string userFilters = "";
 
 			// A user whose address lies in no range is left out; the first matching table in
 			// configuration order supplies the base filter id.
@@ -120,7 +120,7 @@ namespace ConfigMaker
 					ftmp = ftmp.Replace("%FilterId1%", fid1.ToString());
 					ftmp = ftmp.Replace("%FilterName%", user.Username);
 					ftmp = ftmp.Replace("%FilterIp%", user.Ip);
-					bouldyFilters += ftmp;
+					userFilters += ftmp;
 				}
 			}
 
@@ -129,7 +129,7 @@ namespace ConfigMaker
 				// Overwrites the result file; it is written only after every input has been read.
 				sw = new StreamWriter(appc.Result);
 				sw.Write(hdrBuff);
-				sw.Write(bouldyFilters);
+				sw.Write(userFilters);
 				sw.Write(footerBuff);
 				sw.Close();
 			}
