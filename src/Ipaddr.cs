@@ -9,9 +9,8 @@ namespace ConfigMaker
 
 		public static uint FromString(string ipaddr_str)
 		{
-			string	src_str = ipaddr_str;
 			string[]	tokens;
-			tokens = src_str.Split('.');
+			tokens = ipaddr_str.Split('.');
 			if (tokens.Length != 4)
 			{
 				throw new Exception("Bad Ipaddress");

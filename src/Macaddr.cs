@@ -85,8 +85,7 @@ namespace ConfigMaker
 			if (s.Length != 2)
 				return false;
 
-			char[] ch = new char[2];
-			ch = s.ToCharArray(0, 2);
+			char[] ch = s.ToCharArray(0, 2);
 			bool ch1 = false;
 			bool ch2 = false;
 
